@@ -102,6 +102,7 @@ public class GameManager : MonoBehaviour{
 
     void Start() {
         Screen.SetResolution(1024, 576, true);
+        StartCoroutine("LevelStart");
     }
     
     public void Change_Character()
