@@ -93,7 +93,9 @@ public class JobTests : SceneTest {
         Do("wait 0.04");
         Assert.True(Shown("Level_Start"));
         Assert.Contains("Screen: 1024x576", Output.ToString());
-        Do("click UI Btn_LevelStart", "wait 1");
+        Do("click UI Btn_LevelStart");
+        Assert.True(Get<EasyTween>("Panel_Anim").opened);
+        Do("wait 1");
         Assert.False(Shown("Level_Start"));
         Assert.True(Shown("Dialogues"));
     }
@@ -139,7 +141,9 @@ public class JobTests : SceneTest {
         Assert.False(Shown("MiniMap"));
         Assert.False(Shown("Btn_Pause"));
         Assert.Contains("ironSource", Output.ToString());
-        Do("click UI Btn_Resume", "wait 1");
+        Do("click UI Btn_Resume");
+        Assert.True(Get<EasyTween>("Panel_Anim").opened);
+        Do("wait 1");
         Assert.Equal(1.0f, Time.timeScale);
         Assert.False(Shown("Level_Pause"));
         Assert.True(Shown("Btn_Pause"));
@@ -168,6 +172,8 @@ public class JobTests : SceneTest {
     [Fact]
     public void Job14_Car() {
         Open(1);
+        Do("enter CarGate Player", "exit CarGate Player");
+        Assert.False(Shown("Btn_EnterCar"));
         Do("enter CarGate Player");
         Assert.True(Shown("Btn_EnterCar"));
         Do("click UI TopToCar", "wait 2.1");

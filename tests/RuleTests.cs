@@ -81,8 +81,8 @@ public class RuleTests : SceneTest {
         Assert.True(Shown("Btn_Attack"));
         Assert.False(Shown("Btn_Stun"));
         Assert.Equal(0, Get<Animator>("Player").GetInteger("Weapon"));
-        Do("enter WeaponPickup Player");
-        Assert.Equal("Bat", Sprite("Attack_Image"));
+        Do("enter WeaponPickup Player", "click UI Switch_Weapon", "click UI Switch_Weapon");
+        Assert.Equal("Knife", Sprite("Attack_Image"));
     }
 
     [Fact]
