@@ -240,6 +240,8 @@ public class UIController : MonoBehaviour {
 
 	public void Btn_LevelSelect()
     {
+		Time.timeScale = 1.0F;
+
 		GameManager.MenuScreen = "LevelSelect";
 
 		SceneManager.LoadScene ("1-Menu");

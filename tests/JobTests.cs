@@ -158,6 +158,9 @@ public class JobTests : SceneTest {
         Do("click UI Btn_LevelSelect", "wait 0.02");
         Assert.True(Shown("LevelSelectPanel"));
         Open(1);
+        Do("click UI _Btn_Pause", "click UI Btn_LevelSelect", "wait 0.02");
+        Assert.Equal(1.0f, Time.timeScale);
+        Open(1);
         Do("click UI Btn_MainMenu", "wait 0.02");
         Assert.True(Shown("MainMenuPanel"));
         Open(1);
