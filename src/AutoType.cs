@@ -24,11 +24,10 @@ public class AutoType : MonoBehaviour {
     IEnumerator PlayText() {
         for (int i = 0; i < story.Length; i++)
         {
-            string sentance = story[i];
-            for (int j = 0; j < sentance.Length; j++)
+            string sentence = story[i];
+            for (int j = 0; j < sentence.Length; j++)
             {
-                char c = sentance[j];
-                txt.text += c;
+                txt.text += sentence[j];
                 yield return new WaitForSeconds(Speed);
             }
             yield return new WaitForSeconds(1.0f);

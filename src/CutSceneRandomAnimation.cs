@@ -46,7 +46,7 @@ public class CutSceneRandomAnimation : MonoBehaviour
         // Redraw until it differs from the current animation.
         if(number == Previous)
         {
-            return number = Random_Num(Previous);
+            return Random_Num(Previous);
         }
 
         return number;

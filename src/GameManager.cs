@@ -332,13 +332,9 @@ public class GameManager : MonoBehaviour{
     /// </summary>
     public static void ReturnFromLock(bool Pass) {
         if (Pass) {
-            GameObject[] None1 = new GameObject[0];
-            GameObject[] None2 = new GameObject[0];
-            Fade_Script.Fade_Func(None1, None2);
+            Fade_Script.Fade_Func(new GameObject[0], new GameObject[0]);
         } else {
-            GameObject[] None1 = new GameObject[0];
-            GameObject[] None2 = new GameObject[0];
-            Fade_Script.Fade_Func(None1, None2);
+            Fade_Script.Fade_Func(new GameObject[0], new GameObject[0]);
             Level_Failed = true;
             LevelFailed_Cause = "You are out of pins.";
         }

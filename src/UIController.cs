@@ -196,7 +196,7 @@ public class UIController : MonoBehaviour {
 		// pause panel.
 		Time.timeScale = 1.0F;
 
-		SceneManager.LoadScene (SceneManager.GetActiveScene().name.ToString());
+		SceneManager.LoadScene (SceneManager.GetActiveScene().name);
 	}
 
 	public void Btn_Next()
