@@ -270,7 +270,7 @@ public class GameManager : MonoBehaviour{
         Current_Car_Rigidbody.isKinematic = false;
         Current_Player.SetActive(false);
         Check_Car_Speed = true;
-        Current_Player.transform.localEulerAngles = new Vector3 (0.0f, 0.0f, 0.0f);
+        Current_Player.transform.localEulerAngles = Vector3.zero;
         FadeFromBlack(UC.FadeImage);
 
         // Cars tagged InitCar never toggle the ActivateOnCar and DeActivateOnCar lists.
