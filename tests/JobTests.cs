@@ -4,11 +4,11 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One test for each job in JOBS.md, named after it.</summary>
+/// <summary>One test for each job that the scripts offer, named after it.</summary>
 public class JobTests : SceneTest {
 
     [Fact]
-    public void Job01_Splash() {
+    public void Splash() {
         Open(0);
         Assert.True(Shown("Disclaimer"));
         Do("wait 3.5");
@@ -23,7 +23,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job02_ReturnToTheMenu() {
+    public void ReturnToTheMenu() {
         Open(0, "MainMenu");
         Assert.True(Shown("MainMenuPanel"));
         Assert.False(Shown("SplashPanel"));
@@ -36,7 +36,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job03_Play() {
+    public void Play() {
         Open(0, "MainMenu");
         Do("click Menu BtnPlay", "wait 4");
         Assert.False(Shown("MainMenuPanel"));
@@ -46,7 +46,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job04_Back() {
+    public void Back() {
         Open(0, "LevelSelect");
         Do("click Menu BtnBack", "wait 3");
         Assert.False(Shown("LevelSelectPanel"));
@@ -54,7 +54,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job05_LaunchALevel() {
+    public void LaunchALevel() {
         Open(0, "LevelSelect");
         Do("click Menu LevelLoader 3", "wait 3.1");
         Assert.Equal(3, SceneManager.GetActiveScene().buildIndex);
@@ -64,7 +64,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job06_Links() {
+    public void Links() {
         Open(0, "MainMenu");
         Do("click Menu Rateus", "click Menu Moregames", "click Menu Policy_Btn");
         Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.example.stealth", Output.ToString());
@@ -74,7 +74,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job07_RatePrompt() {
+    public void RatePrompt() {
         Open(0, "LevelSelect", 2);
         Assert.True(Get<EasyTween>("RatePopUp").opened);
         Do("click Menu RatePanel_Close", "wait 0.8");
@@ -83,7 +83,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job08_LevelOpening() {
+    public void LevelOpening() {
         Open(1);
         Assert.Equal("Chapter 1", Get<Text>("Txt_Chapter").text);
         Assert.Equal("Reach the exit of level 1", Get<Text>("Txt_Task").text);
@@ -101,7 +101,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job09_Story() {
+    public void Story() {
         Open(1);
         Do("wait 1", "click UI Btn_LevelStart", "wait 1.5");
         Assert.StartsWith("Level 1 b", Get<Text>("Dialogues").text);
@@ -112,7 +112,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job10_LevelComplete() {
+    public void LevelComplete() {
         Open(1);
         Do("enter WinZone Player", "wait 2.1");
         Assert.True(Shown("Level_Complete"));
@@ -123,7 +123,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job11_LevelFail() {
+    public void LevelFail() {
         Open(1);
         Do("enter SecurityCamera Player", "wait 2.1");
         Assert.True(Shown("Level_Fail"));
@@ -133,7 +133,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job12_PauseAndResume() {
+    public void PauseAndResume() {
         Open(1);
         Do("click UI _Btn_Pause", "wait 2");
         Assert.Equal(0.0f, Time.timeScale);
@@ -151,7 +151,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job13_AfterALevel() {
+    public void AfterALevel() {
         Open(2);
         Do("click UI Btn_Restart", "wait 0.02");
         Assert.Equal(2, Output.ToString().Split("Scene loaded: 2 Level2").Length - 1);
@@ -173,7 +173,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job14_Car() {
+    public void Car() {
         Open(1);
         Do("enter CarGate Player", "exit CarGate Player");
         Assert.False(Shown("Btn_EnterCar"));
@@ -196,7 +196,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job15_WeaponsAndAttacks() {
+    public void WeaponsAndAttacks() {
         Open(1);
         Do("enter WeaponPickup Player");
         Assert.Equal("Bat", Sprite("Attack_Image"));
@@ -212,7 +212,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job16_RunCrouchChangeCharacter() {
+    public void RunCrouchChangeCharacter() {
         Open(1);
         Do("click UI Run_Toggle", "click UI Crouch_Toggle", "wait 2");
         Assert.Equal("Walk", Sprite("Btn_Run"));
@@ -226,7 +226,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job17_Companion() {
+    public void Companion() {
         Open(1);
         Do("call GameManager RemoveFallow false");
         Assert.Equal(v_AICompanion.CompanionState.Follow, Get<v_AICompanion>("Companion").companionState);
@@ -237,7 +237,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job18_PickUp() {
+    public void PickUp() {
         Open(1);
         Do("enter Key Player", "exit Key Player");
         Assert.False(Shown("Btn_Pick"));
@@ -250,7 +250,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job19_Triggers() {
+    public void Triggers() {
         Open(1);
         Do("enter Door Player", "wait 1");
         Assert.Equal(0.5f, Alpha("Fade_Screen"), 2);
@@ -268,7 +268,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job20_LockResult() {
+    public void LockResult() {
         Open(1);
         Do("call GameManager ReturnFromLock true", "wait 2.1");
         Assert.False(Shown("Level_Fail"));
@@ -279,7 +279,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job21_HudCalls() {
+    public void HudCalls() {
         Open(1);
         Do("call GameManager UpdateHealthBar 30 120", "call GameManager UpdateCompanionHealthBar 60 120",
             "call GameManager SwitchButton false", "call GameManager StealthButton true", "call GameManager Txt_Crouch true",
@@ -299,7 +299,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job22_TimedObjects() {
+    public void TimedObjects() {
         Open(1);
         AutoObject timer = Get<AutoObject>("Timer");
         Do("wait 4.9");
@@ -315,7 +315,7 @@ public class JobTests : SceneTest {
     }
 
     [Fact]
-    public void Job23_CutSceneAnimation() {
+    public void CutSceneAnimation() {
         Open(1);
         Animator animator = Get<Animator>("CutScene");
         Do("wait 0.02");
